@@ -1,4 +1,3 @@
-using MECF.Framework.Common.CommonData;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.Annotations;
 using System;

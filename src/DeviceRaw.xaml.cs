@@ -5,20 +5,16 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 using Torrozo.Core.Util;
-using Torrozo.Core.RT.Event;
 using SciChart.Charting;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.RenderableSeries;
-using Torrozo.Core.RT.DataCenter;
 using EPInterface;
 using EPInterface.Data;
-using Torrozo.Core.UI.MVVM;
 using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using Torrozo.Core.WCF;
 using System.Windows.Controls;
 using SciChart.Charting.Visuals;
-using Torrozo.Core.Common;
 using SciChart.Charting.Visuals.Axes;
 using System.Windows.Threading;
 
@@ -83,7 +79,7 @@ namespace EPDViewerLib
         {
             InitializeComponent();
             chart.DataContext = this;
-            ZoomFitCommand = new DelegateCommand<object>(x => { RawRange.Reset2(); });
+            ZoomFitCommand = new DelegateCommand(x => { RawRange.Reset2(); });
             // Captured on the constructing thread so the polling callback, which PeriodicJob may
             // run elsewhere, can marshal chart updates back to it.
             dispatcher = Dispatcher.CurrentDispatcher;
