@@ -143,13 +143,12 @@ namespace EPDViewerLib
             }
         }
         /// <summary>
-        /// Returns the first series whose Label matches, or null; each item is cast as the custom
-        /// line type.
+        /// Returns the first series of the custom line type whose Label matches, or null.
         /// </summary>
         public static CustomFastLineRenderableSeries GetLine(ObservableCollection<IRenderableSeries> data, string label)
         {
-            if (data != null && data.Count > 0 && data.Any(x => (x as CustomFastLineRenderableSeries).Label == label))
-                return data.First(x => (x as CustomFastLineRenderableSeries).Label == label) as CustomFastLineRenderableSeries;
+            if (data != null && data.Count > 0 && data.Any(x => (x as CustomFastLineRenderableSeries)?.Label == label))
+                return data.First(x => (x as CustomFastLineRenderableSeries)?.Label == label) as CustomFastLineRenderableSeries;
             else
                 return null;
         }
@@ -165,18 +164,10 @@ namespace EPDViewerLib
             foreach(var item in data)
             {
                 var dataSeries = item.DataSeries as XyDataSeries<double, double>;
-                while ((double)dataSeries.XMin < x)
+                // The count is checked first, as an emptied series has no minimum to cast.
+                while (dataSeries.Count > 0 && (double)dataSeries.XMin < x)
                 {
-                    // Guards the removal loop so an emptied series ends it instead of removing
-                    // from nothing.
-                    if(dataSeries.Count > 0)
-                    {
-                        dataSeries.RemoveAt(0);
-                    }
-                    else
-                    {
-                        break;
-                    }
+                    dataSeries.RemoveAt(0);
                 }
             }
             

@@ -51,8 +51,8 @@ namespace EPDViewerLib
         long _recipeStartTime = 0;
 
         /// <summary>
-        /// Every step and trigger line is kept here, so turning lines off and on again restores
-        /// them all.
+        /// Every step and trigger line of the current recipe and channel is kept here, so turning
+        /// lines off and on again restores them all.
         /// </summary>
         AnnotationCollection _annotationsProcessStore = new AnnotationCollection();
         List<long> Steps = new List<long>();
@@ -324,12 +324,13 @@ namespace EPDViewerLib
         {
             var lastTime = Torrozo.Core.Util.Singleton<EPInterface.EPDClient>.Instance.Service.QueryRecipeTime(channelIndex);
 
-            // A new recipe start clears the series, the visible lines and the known steps, then
-            // reloads the model.
-            if (lastTime > 0 && lastTime != _recipeStartTime)
+            // A new recipe start, or a model not loaded yet, clears the series, the lines and the
+            // known steps, then loads the model.
+            if ((lastTime > 0 && lastTime != _recipeStartTime) || model == null)
             {
                 ProcessData = null;
                 AnnotationsProcess.Clear();
+                _annotationsProcessStore.Clear();
                 Steps.Clear();
 
                 var t = Torrozo.Core.Util.Singleton<EPInterface.EPDClient>.Instance.Service.QueryModel(channelIndex);
@@ -363,6 +364,7 @@ namespace EPDViewerLib
                 periodicJob.Start();
 
             AnnotationsProcess.Clear();
+            _annotationsProcessStore.Clear();
 
             if (ProcessData != null)
                 ProcessData.Clear();

@@ -84,6 +84,9 @@ namespace EPDViewerLib
             // run elsewhere, can marshal chart updates back to it.
             dispatcher = Dispatcher.CurrentDispatcher;
             periodicJob = new PeriodicJob(200, Polling, "DeviceRaw", false, true);
+            // Polling pauses while the control is unloaded and resumes when it is loaded again.
+            Unloaded += (s, e) => periodicJob.Stop();
+            Loaded += (s, e) => { if (channelIndex >= 0) periodicJob.Start(); };
         }
         private Dispatcher dispatcher;
         private PeriodicJob periodicJob;

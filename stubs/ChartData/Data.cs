@@ -69,13 +69,10 @@ namespace SciChart.Charting.Model.DataSeries
         public int Count => xValues.Count;
 
         /// <summary>
-        /// An empty series reads as default(TX), so a caller that casts it still gets a number.
+        /// The bounds are null on an empty series.
         /// </summary>
-        public IComparable XMin => Count > 0 ? xValues.Min() : default(TX);
+        public IComparable XMin => Count > 0 ? (IComparable)xValues.Min() : null;
 
-        /// <summary>
-        /// Null on an empty series.
-        /// </summary>
         public IComparable YMin => Count > 0 ? (IComparable)yValues.Min() : null;
 
         public IComparable YMax => Count > 0 ? (IComparable)yValues.Max() : null;
