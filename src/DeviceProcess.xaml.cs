@@ -207,7 +207,7 @@ namespace EPDViewerLib
             // and only when the service reports more steps than are already known.
             if( steps.Count > Steps.Count && _recipeStartTime  == _startTime)
             {
-                int colorIndex = 0;
+                int stepNumber = 0;
                 for (int i = 0; i < steps.Count; i++)
                 {
                     // Steps at or before the start, or before this view began, are skipped and do
@@ -216,13 +216,13 @@ namespace EPDViewerLib
 
                     if (i + 1 > Steps.Count)
                     {
-                        var ann = Chart.VerLine(System.Windows.Media.Brushes.Orange, (steps[i] - _startTime) / 1000.0, System.Windows.Media.Brushes.Orange, $"#{colorIndex}");
+                        var ann = Chart.VerLine(System.Windows.Media.Brushes.Orange, (steps[i] - _startTime) / 1000.0, System.Windows.Media.Brushes.Orange, $"#{stepNumber}");
                         _annotationsProcessStore.Add(ann);
 
                         if (ProcessShowLine)
                             AnnotationsProcess.Add(ann);
                     }
-                    colorIndex += 1;
+                    stepNumber += 1;
                 }
                 Steps = steps;
             } 
@@ -254,22 +254,22 @@ namespace EPDViewerLib
 
         private void MonitorProcessData(EPInterface.Data.CRawDataItem item)
         {            
-            var timeToSeds = (item.Ticket - _startTime) / 1000.0;
+            var seconds = (item.Ticket - _startTime) / 1000.0;
             // Points older than 3600 are dropped, and X shows the last 60 with a minimum width of
             // 10. At 4000, points before 400 go and X spans 3940 to 4000. At 5, X spans 0 to 10.
-            var limit1 = timeToSeds < 3600 ? 0 : timeToSeds - 3600;
+            var historyStart = seconds < 3600 ? 0 : seconds - 3600;
 
-            if(limit1 > 0)
-                Chart.RemovePrevious(ProcessData, limit1);
+            if(historyStart > 0)
+                Chart.RemovePrevious(ProcessData, historyStart);
 
-            var limit2 = timeToSeds < 60 ? 0 : timeToSeds - 60;
-            var max = timeToSeds < 10 ? 10 : timeToSeds;
-            ProcessRange.Set("X", limit2, max);
-            ProcessRange.SetRange(limit1, max, limit2, timeToSeds);
+            var viewStart = seconds < 60 ? 0 : seconds - 60;
+            var max = seconds < 10 ? 10 : seconds;
+            ProcessRange.Set("X", viewStart, max);
+            ProcessRange.SetRange(historyStart, max, viewStart, seconds);
 
             if (ProcessData == null) ProcessData = new ObservableCollection<SciChart.Charting.Visuals.RenderableSeries.IRenderableSeries>();
 
-            var window = new SciChart.Data.Model.DoubleRange(limit2, max);
+            var window = new SciChart.Data.Model.DoubleRange(viewStart, max);
             // Seeded inverted so the first windowed range sets both bounds. Regions feed the left
             // axis range and formulas feed the right one.
             var yRange = new SciChart.Data.Model.DoubleRange(Double.MaxValue, Double.MinValue);
@@ -378,20 +378,20 @@ namespace EPDViewerLib
 
         private void ColorPicker_SelectedColorChanged(object sender, RoutedPropertyChangedEventArgs<Color> e)
         {
-            var cp = sender as Xceed.Wpf.Toolkit.ColorPicker;
-            if (cp != null)
+            var picker = sender as Xceed.Wpf.Toolkit.ColorPicker;
+            if (picker != null)
             {
-                var ste = cp.DataContext as CustomFastLineRenderableSeries;
+                var line = picker.DataContext as CustomFastLineRenderableSeries;
 
-                if (ste != null)
+                if (line != null)
                 {
                     // The OneWay binding also raises this event when it sets the picker to the
                     // current stroke. Equal colors are skipped, so nothing is saved or raised in
                     // that case.
-                    if (e.NewValue != ste.Stroke)
+                    if (e.NewValue != line.Stroke)
                     {
-                        var index = ProcessData.IndexOf(ste);
-                        ste.Stroke = e.NewValue;
+                        var index = ProcessData.IndexOf(line);
+                        line.Stroke = e.NewValue;
                         SetColor(index, e.NewValue);
                         RaiseEvent(new ColorMessageArgs(ColorChangedEvent, this, index, e.NewValue));
                     }
