@@ -26,8 +26,8 @@ namespace EPDViewerLib
                 return expression.IndexOf('(') < 0;
             }
 
-            var first = expression.Substring(0, endIndex);
-            var beginIndex = first.LastIndexOf('(');
+            var beforeEnd = expression.Substring(0, endIndex);
+            var beginIndex = beforeEnd.LastIndexOf('(');
 
             if (beginIndex < 0 && endIndex < 0)
                 return true;
@@ -38,9 +38,9 @@ namespace EPDViewerLib
             if (!(ExpressionValid.Check(input, ref reason)))
                 return false;
 
-            var first1 = expression.Substring(0, beginIndex);
-            var last1 = expression.Substring(endIndex + 1, expression.Length - endIndex - 1);
-            expression = first1 + "1" + last1;
+            var prefix = expression.Substring(0, beginIndex);
+            var suffix = expression.Substring(endIndex + 1, expression.Length - endIndex - 1);
+            expression = prefix + "1" + suffix;
             return simpleBrackets(ref expression, ref reason);
         }
 
