@@ -57,13 +57,13 @@ namespace EPDViewerLib
         AnnotationCollection _annotationsProcessStore = new AnnotationCollection();
         List<long> Steps = new List<long>();
 
-        System.Windows.Media.Color[] colors = {
-                System.Windows.Media.Colors.Blue,
-                System.Windows.Media.Colors.Crimson,
-                System.Windows.Media.Colors.Magenta,
-                System.Windows.Media.Colors.DarkCyan,
-                System.Windows.Media.Colors.Black,
-                System.Windows.Media.Colors.HotPink,
+        Color[] colors = {
+                Colors.Blue,
+                Colors.Crimson,
+                Colors.Magenta,
+                Colors.DarkCyan,
+                Colors.Black,
+                Colors.HotPink,
             };
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace EPDViewerLib
 
             // Captured on the constructing thread. Polling pushes every chart change through it
             // with Invoke.
-            dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+            dispatcher = Dispatcher.CurrentDispatcher;
             periodicJob = new Torrozo.Core.Util.PeriodicJob(200, Polling, "RealTime", false, true);
 
             IniFiles.InitMulti(colorDict, "Color");
@@ -152,7 +152,7 @@ namespace EPDViewerLib
             if (e.Channel != ChannelIndex) return;
             // On this chart, X is always (ticket - _startTime) / 1000. A ticket of 125000 with a
             // start of 5000 lands at 120.
-            var ann = Chart.VerLine(System.Windows.Media.Brushes.Red, (e.Ticket - _startTime) / 1000.0, System.Windows.Media.Brushes.Red, "");
+            var ann = Chart.VerLine(Brushes.Red, (e.Ticket - _startTime) / 1000.0, Brushes.Red, "");
             _annotationsProcessStore.Add(ann);
 
             if (ProcessShowLine)
@@ -216,7 +216,7 @@ namespace EPDViewerLib
 
                     if (i + 1 > Steps.Count)
                     {
-                        var ann = Chart.VerLine(System.Windows.Media.Brushes.Orange, (steps[i] - _startTime) / 1000.0, System.Windows.Media.Brushes.Orange, $"#{stepNumber}");
+                        var ann = Chart.VerLine(Brushes.Orange, (steps[i] - _startTime) / 1000.0, Brushes.Orange, $"#{stepNumber}");
                         _annotationsProcessStore.Add(ann);
 
                         if (ProcessShowLine)
@@ -228,9 +228,9 @@ namespace EPDViewerLib
             } 
         }
 
-        System.Windows.Media.Color GetColor(int index)
+        Color GetColor(int index)
         {
-            if (index < 0) return System.Windows.Media.Colors.Black;
+            if (index < 0) return Colors.Black;
 
             if(colorDict.ContainsKey(index))
             {

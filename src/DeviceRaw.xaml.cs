@@ -150,9 +150,9 @@ namespace EPDViewerLib
         private void InitializeRawData(double[] wave)
         {
             XyDataSeries<double, double> rawSeries = new XyDataSeries<double, double>(1024);
-            for (uint i = 0; i < wave.Length; i++)
+            for (int i = 0; i < wave.Length; i++)
             {
-                rawSeries.Append(wave[i], (double)0);
+                rawSeries.Append(wave[i], 0);
             }
             RawData.Add(Chart.FastLine("", Color.FromRgb(255, 0, 0), rawSeries));
             RawRange.Chart = rawSeries.ParentSurface;

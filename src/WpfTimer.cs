@@ -1,8 +1,5 @@
 using System;
-using DispatcherTimer = System.Windows.Threading.DispatcherTimer;
-using EventArgs = System.EventArgs;
-using EventHandler = System.EventHandler;
-using TimeSpan = System.TimeSpan;
+using System.Windows.Threading;
 
 namespace EPDViewerLib
 {
