@@ -126,18 +126,15 @@ namespace EPDViewerLib
                 // reports Max as 0.
                 Max = 0;
             }
-            double max, min;
             // YMax and YMin are boxed values; the type check skips series whose bounds are not
             // doubles, such as empty ones.
-            if(series.YMax is double)
+            if(series.YMax is double max)
             {
-                max = (double)series.YMax;
                 if (max > Max)
                     Max = max;
             }
-            if(series.YMin is double)
+            if(series.YMin is double min)
             {
-                min = (double)series.YMin;
                 if (min < Min)
                     Min = min;
             }

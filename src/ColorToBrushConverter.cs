@@ -13,11 +13,8 @@ namespace EPDViewerLib
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is Color)
-            {
-                Color color = (Color)value;
+            if (value is Color color)
                 return new SolidColorBrush(color);
-            }
             else
                 return Brushes.Transparent;
         }
