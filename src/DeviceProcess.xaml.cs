@@ -288,7 +288,7 @@ namespace EPDViewerLib
                 }
 
                 XyDataSeries<double, double> data = line.DataSeries as XyDataSeries<double, double>;
-                data.Append((item.Ticket - _startTime) / 1000.0, item.RegionData[i]);
+                data.Append(seconds, item.RegionData[i]);
                 yRange.Update((SciChart.Data.Model.DoubleRange)data.GetWindowedYRange(window));
             }
 
@@ -311,7 +311,7 @@ namespace EPDViewerLib
                 }
 
                 XyDataSeries<double, double> data = line.DataSeries as XyDataSeries<double, double>;
-                data.Append((item.Ticket - _startTime) / 1000.0, item.TrendData[i]);
+                data.Append(seconds, item.TrendData[i]);
                 yRange.Update((SciChart.Data.Model.DoubleRange)data.GetWindowedYRange(window));
             }
             ProcessRange.SetY("Y2", yRange.Min, yRange.Max);
